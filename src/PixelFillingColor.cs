@@ -856,6 +856,7 @@ public class PixelFillingColor : MonoBehaviour
 			_fillColor.a = 0.3f;
 			//没有完成震动
 			if (PlayerData.Instance.pErrorVibrate == 1) {
+				Handheld.Vibrate();
 			}
 		}
 		//显示画笔的颜色
