@@ -20,10 +20,10 @@ public class SaveImageData
 
 	public List<Color> GetLstColor()
 	{
-		List<Color> lstColor = new List<Color>();
-		for (int i = 0; i < this.lstColor.Count; i += 4) {
-			lstColor.Add(new Color(this.lstColor[i], this.lstColor[i + 1], this.lstColor[i + 2], this.lstColor[i + 3]));
+		List<Color> colors = new List<Color>();
+		for (int i = 0; i < lstColor.Count; i += 4) {
+			colors.Add(new Color(lstColor[i], lstColor[i + 1], lstColor[i + 2], lstColor[i + 3]));
 		}
-		return lstColor;
+		return colors;
 	}
 }

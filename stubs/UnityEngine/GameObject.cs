@@ -12,15 +12,9 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object _original)
 		{
-			// Only prefabs are cloned: a new object in the scene with the same kinds of components.
+			// Only prefabs are cloned, and they hold no more than their transform.
 			GameObject original = (GameObject)_original;
-			GameObject clone = new GameObject(original.name + "(Clone)", original.transform is RectTransform);
-			foreach (Component component in original.m_lstComponent) {
-				if (!(component is Transform)) {
-					clone.AddComponent(component.GetType());
-				}
-			}
-			return clone;
+			return new GameObject(original.name + "(Clone)", original.transform is RectTransform);
 		}
 
 		public static void Destroy(Object _obj)
