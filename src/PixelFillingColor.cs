@@ -560,77 +560,80 @@ public class PixelFillingColor : MonoBehaviour
 	//点击当前的颜色则周围的颜色也会填充单元颜色，并填充单个相同颜色
 	private void RangeChangeFinishItem(int _x, int _y)
 	{
-		string key = _x + "-" + _y;
-		PixelColorItem curItem = m_dicColorItem[key];
-		//判断是否被检查
-		if (!m_lstCheckColorItem.Contains(curItem)) {
-			//判断当前如果为填色状态
-			if (m_dicInitColor[key] != curItem.finishColor) {
-				m_texPixel.SetPixel(_x, _y, curItem.finishColor);
-				m_texTintPixel.SetPixel(_x, _y, curItem.finishColor);
-				m_texFillCompletePixed.SetPixel(_x, _y, curItem.finishColor);
-				//设置选择为透明
-				Color color = Color.white;
-				color.a = 0;
-				m_texSelectPixel.SetPixel(_x, _y, color);
-				m_iFinishCurCount++;
-				//添加相同颜色下已完成的数量
-				AddFinishAssignColor(curItem.finishColor);
-				m_dicInitColor[key] = curItem.finishColor;
-			}
-			//放入检查过的集合
-			m_lstCheckColorItem.Add(curItem);
-		}
-		// Spreads only to neighbours with the same target colour. Newly filled ones are queued
-		// under ids 1..m_iCheckId.
-		for (int i = 0; i < curItem.pLstNearItem.Count; i++) {
+		while (true) {
+			string key = _x + "-" + _y;
+			PixelColorItem curItem = m_dicColorItem[key];
 			//判断是否被检查
-			if (!m_lstCheckColorItem.Contains(curItem.pLstNearItem[i])) {
-				Color col = curItem.pLstNearItem[i].finishColor;
-				//判断颜色一致的情况下
-				if (curItem.finishColor == col) {
-					int x = curItem.pLstNearItem[i].x;
-					int y = curItem.pLstNearItem[i].y;
-					key = x + "-" + y;
-					//判断当前如果为填色状态
-					if (m_dicInitColor[key] != col) {
-						m_texPixel.SetPixel(x, y, col);
-						m_texTintPixel.SetPixel(x, y, col);
-						m_texFillCompletePixed.SetPixel(x, y, col);
-						//设置选择为透明
-						Color color1 = Color.white;
-						color1.a = 0;
-						m_texSelectPixel.SetPixel(x, y, color1);
-						m_iCheckId++;
-						m_dicCheckColorItem.Add(m_iCheckId, curItem.pLstNearItem[i]);
-						m_iFinishCurCount++;
-						//添加相同颜色下已完成的数量
-						AddFinishAssignColor(col);
-						m_dicInitColor[key] = col;
+			if (!m_lstCheckColorItem.Contains(curItem)) {
+				//判断当前如果为填色状态
+				if (m_dicInitColor[key] != curItem.finishColor) {
+					m_texPixel.SetPixel(_x, _y, curItem.finishColor);
+					m_texTintPixel.SetPixel(_x, _y, curItem.finishColor);
+					m_texFillCompletePixed.SetPixel(_x, _y, curItem.finishColor);
+					//设置选择为透明
+					Color color = Color.white;
+					color.a = 0;
+					m_texSelectPixel.SetPixel(_x, _y, color);
+					m_iFinishCurCount++;
+					//添加相同颜色下已完成的数量
+					AddFinishAssignColor(curItem.finishColor);
+					m_dicInitColor[key] = curItem.finishColor;
+				}
+				//放入检查过的集合
+				m_lstCheckColorItem.Add(curItem);
+			}
+			// Spreads only to neighbours with the same target colour. Newly filled ones are queued
+			// under ids 1..m_iCheckId.
+			for (int i = 0; i < curItem.pLstNearItem.Count; i++) {
+				//判断是否被检查
+				if (!m_lstCheckColorItem.Contains(curItem.pLstNearItem[i])) {
+					Color col = curItem.pLstNearItem[i].finishColor;
+					//判断颜色一致的情况下
+					if (curItem.finishColor == col) {
+						int x = curItem.pLstNearItem[i].x;
+						int y = curItem.pLstNearItem[i].y;
+						key = x + "-" + y;
+						//判断当前如果为填色状态
+						if (m_dicInitColor[key] != col) {
+							m_texPixel.SetPixel(x, y, col);
+							m_texTintPixel.SetPixel(x, y, col);
+							m_texFillCompletePixed.SetPixel(x, y, col);
+							//设置选择为透明
+							Color color1 = Color.white;
+							color1.a = 0;
+							m_texSelectPixel.SetPixel(x, y, color1);
+							m_iCheckId++;
+							m_dicCheckColorItem.Add(m_iCheckId, curItem.pLstNearItem[i]);
+							m_iFinishCurCount++;
+							//添加相同颜色下已完成的数量
+							AddFinishAssignColor(col);
+							m_dicInitColor[key] = col;
+						}
+						//判断一致放入集合中
+						m_lstCheckColorItem.Add(curItem.pLstNearItem[i]);
 					}
-					//判断一致放入集合中
-					m_lstCheckColorItem.Add(curItem.pLstNearItem[i]);
 				}
 			}
-		}
-		//再次检查
-		m_iStartId++;
-		// The queue is walked by recursion, one cell per call, so a large same-colour region means
-		// a deep call chain. Textures are applied and progress saved only once, when the queue is
-		// empty.
-		if (m_iStartId <= m_iCheckId) {
-			PixelColorItem item = m_dicCheckColorItem[m_iStartId];
-			RangeChangeFinishItem(item.x, item.y);
-		}
-		else {
-			m_texSelectPixel.Apply();
-			m_texTintPixel.Apply();
-			m_texPixel.Apply();
-			m_texFillCompletePixed.Apply();
-			//使用道具 成功 保存 重置数据
-			//每次更改状态需要保存
-			PlayerData.Instance.SetUseImageName(m_strImageName);
-			ShowFinishPanel();
+			//再次检查
+			m_iStartId++;
+			// The queue is walked by this loop, one cell a pass. Textures are applied and progress saved
+			// only once, when the queue is empty.
+			if (m_iStartId <= m_iCheckId) {
+				PixelColorItem item = m_dicCheckColorItem[m_iStartId];
+				_x = item.x;
+				_y = item.y;
+			}
+			else {
+				m_texSelectPixel.Apply();
+				m_texTintPixel.Apply();
+				m_texPixel.Apply();
+				m_texFillCompletePixed.Apply();
+				//使用道具 成功 保存 重置数据
+				//每次更改状态需要保存
+				PlayerData.Instance.SetUseImageName(m_strImageName);
+				ShowFinishPanel();
+				return;
+			}
 		}
 	}
 

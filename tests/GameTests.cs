@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -208,6 +209,13 @@ public class GameTests
 		Assert.Equal(1, PlayerData.Instance.pRangeChangeFinishCount);
 		Assert.Equal(200, CountDone(pixel));
 		Assert.NotEqual(m_red, pixel.pTexPixel.GetPixel(19, 19));
+		// A region's size does not deepen the call stack: the 200 cells fill on a small stack
+		pixel = Open();
+		PropFunction.pIsUseRangeChange = true;
+		Thread thread = new Thread(() => Tap(pixel, 5, 5, m_red), 64 * 1024);
+		thread.Start();
+		thread.Join();
+		Assert.Equal(200, CountDone(pixel));
 	}
 
 	[Fact]
