@@ -154,10 +154,7 @@ public class PixelFillingColor : MonoBehaviour
 		//读取数字纹理
 		Texture2D texImageNum = ResourcesManage.Instance.LoadTexture("2D/Textures2/", fileName);
 		//创建纹理赋予图片
-		m_texImageNum = new Texture2D(
-            Mathf.FloorToInt(texImageNum.width),
-            Mathf.FloorToInt(texImageNum.height)
-        );
+		m_texImageNum = new Texture2D(texImageNum.width, texImageNum.height);
 		//设置纹理 赋予图片
 		m_texImageNum.SetPixels(texImageNum.GetPixels());
 		//应用颜色
@@ -237,10 +234,7 @@ public class PixelFillingColor : MonoBehaviour
 
 		//读取存储的数据
 		m_saveImageData = PlayerData.Instance.GetSaveImageData(m_strImageName);
-		Texture2D finishTex = new Texture2D(
-            Mathf.FloorToInt(texInit.width),
-            Mathf.FloorToInt(texInit.height)
-        );
+		Texture2D finishTex = new Texture2D(texInit.width, texInit.height);
 		//如果没有存储相应的数字 或者设置重置
 		if ((m_saveImageData == null) || (m_bIsReset)) {
 			// With no save, or when a reset was asked for, the level starts from the starting
@@ -258,18 +252,9 @@ public class PixelFillingColor : MonoBehaviour
 		rawImg.texture = finishTex;
 
 		//准备存储蒙版对象的颜色
-		Texture2D tintTex = new Texture2D(
-            Mathf.FloorToInt(texInit.width),
-            Mathf.FloorToInt(texInit.height)
-        );
-		Texture2D selectTex = new Texture2D(
-            Mathf.FloorToInt(texInit.width),
-            Mathf.FloorToInt(texInit.height)
-        );
-		Texture2D fillCompleteTex = new Texture2D(
-            Mathf.FloorToInt(texInit.width),
-            Mathf.FloorToInt(texInit.height)
-        );
+		Texture2D tintTex = new Texture2D(texInit.width, texInit.height);
+		Texture2D selectTex = new Texture2D(texInit.width, texInit.height);
+		Texture2D fillCompleteTex = new Texture2D(texInit.width, texInit.height);
 		for (int i = 0; i < width; i++) {
 			for (int j = 0; j < height; j++) {
 				Color colorTrans = Color.white;

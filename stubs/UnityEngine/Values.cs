@@ -93,11 +93,6 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public static int FloorToInt(float _value)
-		{
-			return (int)Math.Floor(_value);
-		}
-
 		public static float Abs(float _value)
 		{
 			return Math.Abs(_value);
