@@ -236,7 +236,7 @@ public class PixelFillingColor : MonoBehaviour
 		m_saveImageData = PlayerData.Instance.GetSaveImageData(m_strImageName);
 		Texture2D finishTex = new Texture2D(texInit.width, texInit.height);
 		//如果没有存储相应的数字 或者设置重置
-		if ((m_saveImageData == null) || (m_bIsReset)) {
+		if (m_saveImageData == null || m_bIsReset) {
 			// With no save, or when a reset was asked for, the level starts from the starting
 			// texture.
 			finishTex.SetPixels(initColor);
@@ -818,7 +818,7 @@ public class PixelFillingColor : MonoBehaviour
 			return true;
 		}
 		//判断相同填色
-		if ((curColor) == _fillColor) {
+		if (curColor == _fillColor) {
 			//显示完成特效
 			this.OnClickEffest(_lPos, curColor);
 			//背景显示当前颜色
@@ -875,8 +875,7 @@ public class PixelFillingColor : MonoBehaviour
     //初始化 增加相同颜色下已完成的数量
 	private void InitAddFinishAssignColor(Color _color)
 	{
-		int num = 0;
-		num = m_dicColorSetNum[_color];
+		int num = m_dicColorSetNum[_color];
 		m_dicFinishAssignCurCount[num]++;
 		//判断等于 控制颜色面板 显示完成通道色
 		if (m_dicFinishAssignCurCount[num] == m_dicFinishAssignAllCount[num]) {
@@ -906,8 +905,7 @@ public class PixelFillingColor : MonoBehaviour
 	//增加相同颜色下已完成的数量 找到对应的_color
 	private void AddFinishAssignColor(Color _color)
 	{
-		int num = 0;
-		num = m_dicColorSetNum[_color];
+		int num = m_dicColorSetNum[_color];
 		m_dicFinishAssignCurCount[num]++;
 		//判断等于 控制颜色面板 显示完成通道色
 		if (m_dicFinishAssignCurCount[num] == m_dicFinishAssignAllCount[num]) {
