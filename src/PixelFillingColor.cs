@@ -584,9 +584,9 @@ public class PixelFillingColor : MonoBehaviour
 							m_texTintPixel.SetPixel(x, y, col);
 							m_texFillCompletePixed.SetPixel(x, y, col);
 							//设置选择为透明
-							Color color1 = Color.white;
-							color1.a = 0;
-							m_texSelectPixel.SetPixel(x, y, color1);
+							Color color = Color.white;
+							color.a = 0;
+							m_texSelectPixel.SetPixel(x, y, color);
 							m_iCheckId++;
 							m_dicCheckColorItem.Add(m_iCheckId, curItem.pLstNearItem[i]);
 							m_iFinishCurCount++;
@@ -672,9 +672,9 @@ public class PixelFillingColor : MonoBehaviour
 					m_texTintPixel.SetPixel(x, y, col);
 					m_texFillCompletePixed.SetPixel(x, y, col);
 					//设置选择为透明
-					Color color1 = Color.white;
-					color1.a = 0;
-					m_texSelectPixel.SetPixel(x, y, color1);
+					Color color = Color.white;
+					color.a = 0;
+					m_texSelectPixel.SetPixel(x, y, color);
 					m_iCheckId++;
 					m_dicCheckColorItem.Add(m_iCheckId, curItem.pLstNearItem[i]);
 					m_iFinishCurCount++;
@@ -909,8 +909,8 @@ public class PixelFillingColor : MonoBehaviour
 		m_dicFinishAssignCurCount[num]++;
 		//判断等于 控制颜色面板 显示完成通道色
 		if (m_dicFinishAssignCurCount[num] == m_dicFinishAssignAllCount[num]) {
-			ColorPanel panel1 = (ColorPanel)UIManage.Instance.GetPanel("ColorPanel");
-            panel1.SetColorItemFinish(num);
+			ColorPanel panel = (ColorPanel)UIManage.Instance.GetPanel("ColorPanel");
+			panel.SetColorItemFinish(num);
 		}
 	}
 
