@@ -690,7 +690,7 @@ public class PixelFillingColor : MonoBehaviour
 		m_iStartId++;
 		if (m_iStartId <= m_iCheckId) {
 			PixelColorItem item = m_dicCheckColorItem[m_iStartId];
-			RangeBombFinishItem(item.x, item.y, 19);
+			RangeBombFinishItem(item.x, item.y, _count);
 		}
 		else {
 			m_texSelectPixel.Apply();
