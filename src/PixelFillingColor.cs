@@ -790,16 +790,16 @@ public class PixelFillingColor : MonoBehaviour
 		else {
 			m_strCurSelectKey = key;
 		}
-		Color curColor;
+		Color finishColor;
 		Color initColor;
 		//如果点击的位置不在图片的有色区域 则不更改状态
 		if (!m_dicFinishColor.ContainsKey(key)) {
 			return false;
 		}
-		curColor = m_dicFinishColor[key];
+		finishColor = m_dicFinishColor[key];
 		initColor = m_dicInitColor[key];
 		//当前是已完成区域 不更改状态
-		if (curColor == initColor) {
+		if (finishColor == initColor) {
 			return false;
 		}
 		//如果有范围更改的情况 ，直接使用该函数
@@ -818,14 +818,14 @@ public class PixelFillingColor : MonoBehaviour
 			return true;
 		}
 		//判断相同填色
-		if (curColor == _fillColor) {
+		if (finishColor == _fillColor) {
 			//显示完成特效
-			this.OnClickEffest(_lPos, curColor);
+			this.OnClickEffest(_lPos, finishColor);
 			//背景显示当前颜色
-			m_texFillCompletePixed.SetPixel(xColorNum, yColorNum, curColor);
+			m_texFillCompletePixed.SetPixel(xColorNum, yColorNum, finishColor);
 			m_texFillCompletePixed.Apply();
 			//修改填充黑色的步骤
-			m_dicInitColor[key] = curColor;
+			m_dicInitColor[key] = finishColor;
 			//增加已完成数量
 			m_iFinishCurCount++;
 			//只填色的状态走这边
